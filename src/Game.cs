@@ -30,7 +30,6 @@ public class Game : MonoBehaviour {
         return forces[localPlayerSide];
     }
 
-    // small: the plain blast; else the big one, a city's own missile going up with it.
     public void CreateBlast(GameObject target, Vector3 pos, float cityDamage, float playerDamage, bool small) {
         SoundEffectManager.GetInstance().PlaySoundEffect(SoundName.Explosion);
         Instantiate(small ? blastPrefab : bigBlastPrefab).transform.position = pos;

@@ -1,4 +1,4 @@
-// The host's part: builds the scene in code (placeholders with names, no art) and spawns the players.
+// The host's part: builds the scene (placeholders, no art) and spawns the players.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -8,16 +8,16 @@ using UnityEngine.UI;
 public static class Scene {
     public const string Code = "1234";
 
-    static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true) {
+    static GameObject Make(string name, GameObject parent = null, float x = 0, bool active = true) {
         var g = new GameObject(name);
-        g.transform.position = new(x, y, 0);
+        g.transform.position = new(x, 0, 0);
         g.transform.SetParent(parent?.transform);
         g.SetActive(active);
         return g;
     }
 
-    static T Make<T>(string name, GameObject parent = null, float x = 0, float y = 0) where T : Component, new() =>
-        Make(name, parent, x, y).AddComponent<T>();
+    static T Make<T>(string name, GameObject parent = null, float x = 0) where T : Component, new() =>
+        Make(name, parent, x).AddComponent<T>();
 
     public static void Build() {
         // Prefabs, left out of the scene.
@@ -62,7 +62,7 @@ public static class Scene {
             city.gameObject.AddComponent<Collider2D>();
             city.side = i / 2;
             city.hasMissile = i % 3 == 0;
-            city.missileStand = Make(cities[i] + "Stand", city.gameObject, x, 0.5f, city.hasMissile);
+            city.missileStand = Make(cities[i] + "Stand", city.gameObject, x, city.hasMissile);
             city.popupPrefab1 = popup;
         }
         Engine.Frame();
@@ -70,7 +70,7 @@ public static class Scene {
         NetworkClient.active = true;
         foreach (var (name, side) in new[] { ("Kim", 0), ("Trump", 1) }) {
             float x = side * 12 - 6;
-            var player = Make<Player>(name, null, x, -3);
+            var player = Make<Player>(name, null, x);
             player.gameObject.AddComponent<Collider2D>();
             player.side = side;
             player.isLocalPlayer = side == 0;
@@ -78,8 +78,8 @@ public static class Scene {
             player.missilePrefab = missile;
             player.targetTipPrefab = tip.gameObject;
             player.targetingTipPrefab = spinning[0].gameObject;
-            player.model1 = Make<Animator>(name + "Model1", player.gameObject, x, -3).gameObject;
-            player.model2 = Make<Animator>(name + "Model2", player.gameObject, x, -3).gameObject;
+            player.model1 = Make<Animator>(name + "Model1", player.gameObject, x).gameObject;
+            player.model2 = Make<Animator>(name + "Model2", player.gameObject, x).gameObject;
             NetworkServer.Spawn(player.gameObject);
         }
         Engine.Frame();

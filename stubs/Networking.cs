@@ -1,4 +1,4 @@
-// Stand-in for UNet: one process is the host, server and local client at once; a [Command] runs in place.
+// Stand-in for UNet: one process is server and local client at once; a [Command] runs in place.
 using System;
 using System.Linq;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI: a Text holds its string; a Button calls its listeners when clicked.
+// Stand-in for UnityEngine.UI.
 using System;
 
 namespace UnityEngine.UI;
@@ -12,7 +12,7 @@ public class Button : MonoBehaviour {
     void OnMouseUpAsButton() => onClick.Invoke();
 }
 
-// A struct, so that a copied button keeps its own listeners.
+// A struct: a copied button keeps its own listeners.
 public struct ButtonClickedEvent {
     Action calls;
     public void AddListener(Action call) => calls += call;

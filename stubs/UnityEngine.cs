@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the members the game calls; Engine is the host's frame loop.
+// Stand-in for the Unity engine: what the game calls, and in Engine the host's frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,8 +13,8 @@ public struct Vector3 {
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
     public static Vector3 operator *(Vector3 a, float f) => new(a.x * f, a.y * f, a.z * f);
-    public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt(Dot(a - b, a - b));
-    static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+    public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
+    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 MoveTowards(Vector3 from, Vector3 to, float step) {
         float d = Distance(from, to);
         return d <= step ? to : from + (to - from) * (step / d);
@@ -22,7 +22,7 @@ public struct Vector3 {
     public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
 
-// Kept as Euler angles: turns add up, exactly so about one axis.
+// Kept as Euler angles: turns add up.
 public struct Quaternion {
     public float x, y, z;
     public static Quaternion Euler(float x, float y, float z) => new() { x = x, y = y, z = z };
@@ -35,7 +35,7 @@ public class Object {
     public static T FindObjectOfType<T>() => Engine.Active<T>().FirstOrDefault();
     public static T[] FindObjectsOfType<T>() => Engine.Active<T>();
 
-    // Copies the prefab with its children into the scene; references inside the copy point at the copies.
+    // References inside the copy point at the copies.
     public static T Instantiate<T>(T original) where T : Object {
         var copies = new Dictionary<Object, Object>();
         Copy((original as Component)?.gameObject ?? original as GameObject, null, copies);
@@ -48,11 +48,8 @@ public class Object {
 
     static void Copy(GameObject g, Transform parent, Dictionary<Object, Object> copies) {
         var c = new GameObject(g.name);
-        c.SetActive(g.activeSelf);
-        c.transform.position = g.transform.position;
         c.transform.SetParent(parent);
         copies[g] = c;
-        copies[g.transform] = c.transform;
         foreach (Component k in g.components.Skip(1)) {
             var n = (Component)k.MemberwiseClone();
             n.gameObject = c;
@@ -67,7 +64,7 @@ public class Object {
 public class GameObject : Object {
     public List<Component> components = new();
     public Transform transform;
-    public bool activeSelf { get; private set; } = true;
+    public bool activeSelf = true;
     internal float due = float.MaxValue;
     public GameObject(string name) {
         this.name = name;
@@ -92,25 +89,17 @@ public class Component : Object {
 }
 
 public class Transform : Component {
-    Vector3 world;
+    public Vector3 position;
     public Quaternion rotation;
     public Transform parent;
     public List<Transform> children = new();
-    public Vector3 position {
-        get => world;
-        set {
-            foreach (Transform c in children)
-                c.position += value - world;
-            world = value;
-        }
-    }
     public void SetParent(Transform p) {
         parent?.children.Remove(this);
         parent = p;
         p?.children.Add(this);
     }
     public void LookAt(Vector3 target) {
-        Vector3 d = target - world;
+        Vector3 d = target - position;
         float toDegrees = 180 / MathF.PI;
         rotation = Quaternion.Euler(-MathF.Atan2(d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)) * toDegrees, MathF.Atan2(d.x, d.z) * toDegrees, 0);
     }
@@ -204,7 +193,6 @@ public static class Engine {
             Frame();
     }
 
-    // Keys pressed for one frame: the text typed, then Enter.
     public static void Keys(string text) {
         Input.anyKey = true;
         Input.inputString = text + "\n";
