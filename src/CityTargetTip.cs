@@ -3,7 +3,6 @@ using UnityEngine;
 public class CityTargetTip : MonoBehaviour {
 
     public City city;
-    // Stays until Player.EnterCode sets it.
     public float destroyCountdown = float.PositiveInfinity;
 
     void Update() {

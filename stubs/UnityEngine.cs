@@ -6,9 +6,8 @@ using System.Reflection;
 
 namespace UnityEngine;
 
-public struct Vector3 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+public struct Vector3(float x, float y, float z) {
+    public float x = x, y = y, z = z;
     public static Vector3 up => new(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
@@ -89,7 +88,8 @@ public class Component : Object {
 }
 
 public class Transform : Component {
-    public Vector3 position;
+    Vector3 world;
+    public Vector3 position { get => world; set { children.ForEach(c => c.position += value - world); world = value; } }
     public Quaternion rotation;
     public Transform parent;
     public List<Transform> children = new();

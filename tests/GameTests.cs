@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using static InteractState;
@@ -7,7 +6,7 @@ using static InteractState;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests {
-    readonly StringWriter output = new();
+    readonly System.IO.StringWriter output = new();
     readonly Player kim, trump;
 
     public GameTests() {
@@ -87,8 +86,7 @@ public class GameTests {
         Engine.Click(kim.targetTips[1]);
         kim.Confirm();
         Click("Launch");
-        Assert.Equal((1, 1, false, false, false), (Played("LockTarget"), Played("Lift"), kim.currentCity.hasMissile, Shown("PyongyangStand"), Shown("ConfirmPanel")));
-        Assert.Equal(At("Washington"), At("TargetingMarker"));
+        Assert.Equal((1, 1, false, false, false, At("Washington")), (Played("LockTarget"), Played("Lift"), kim.currentCity.hasMissile, Shown("PyongyangStand"), Shown("ConfirmPanel"), At("TargetingMarker")));
         Transform missile = Engine.Find("Missile").transform, marker = Engine.Find("TargetingMarker").transform;
         ParticleSystem smoke = missile.GetComponent<Missile>().ps;
         trump.transform.position = At("Washington");
