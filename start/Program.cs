@@ -10,8 +10,8 @@ while ((line = Console.ReadLine()) != null) {
     string arg = words[1].Trim();
     if (words[0] == "key")
         Engine.Keys(arg);
-    else if (words[0] == "click" && Engine.Find(arg) != null)
-        Engine.Click(Engine.Find(arg));
+    else if (words[0] == "click" && Engine.Find(arg) is GameObject target)
+        Engine.Click(target);
     else if (words[0] == "wait" && float.TryParse(arg, out float seconds))
         Engine.Run(seconds);
     else if (words[0] == "look")
