@@ -140,10 +140,9 @@ public class Player : BaseObject {
 
     void OnMouseUpAsButton()
     {
-        Player pl = this;
         if (LocalPlayer.state == InteractState.SelectingTarget)
         {
-            if (pl.side != LocalPlayer.side)
+            if (side != LocalPlayer.side)
             {
                 LocalPlayer.targetCityPos = transform.position;
                 SoundEffectManager.GetInstance().PlaySoundEffect(SoundName.LockTarget);
