@@ -240,7 +240,7 @@ public class Player : BaseObject {
         missileObj.transform.position = startPos;
         Missile missile = missileObj.GetComponent<Missile>();
         missile.Init(targetPos);
-        GameObject tt = Instantiate(targetingTipPrefab.gameObject);
+        GameObject tt = Instantiate(targetingTipPrefab);
         tt.transform.position = targetPos;
         NetworkServer.Spawn(missileObj);
         NetworkServer.Spawn(tt);

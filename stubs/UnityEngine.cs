@@ -70,7 +70,6 @@ public class GameObject : Object {
         transform = AddComponent<Transform>();
         Engine.objects.Add(this);
     }
-    public GameObject gameObject => this;
     public bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true);
     public void SetActive(bool value) => activeSelf = value;
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
